@@ -305,6 +305,7 @@ public class MainMenuManager : MonoBehaviour
 
 			InAppManager.purchaseConsumableProduct(packageId, delegate(bool didSucceed) {
             	Debug.Log("purchasing product " + packageId + " result: " + didSucceed);
+            	GivePackage(packageId, Amount, didSucceed);
         	});
 			
 			PleaseWait.localPosition = HideObject;

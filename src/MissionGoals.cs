@@ -1,0 +1,1 @@
+public enum MissionGoals{Car, Engine, Tire, Health, Tank, Level};

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class StageInformation : MonoBehaviour
+{
+	public bool StageLocked = false;
+	public int StagePrice = 0;
+}
