@@ -137,7 +137,7 @@ public class MainMenuManager : MonoBehaviour
 		if(CryptoPlayerPrefs.HasKey("TotalPlayedGames"))
 		{
 			int played = CryptoPlayerPrefs.GetInt("TotalPlayedGames");
-			if(played % 5 == 0 && CryptoPlayerPrefs.GetInt("TotalPlayedGames") > 0)
+			if(played % 5 == 0 && played > 0)
 			{
 				//show rate us popup
 				if(!CryptoPlayerPrefs.HasKey("RateUs"))
