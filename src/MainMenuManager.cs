@@ -981,13 +981,13 @@ public class MainMenuManager : MonoBehaviour
 	//music handling methods
 	void MuteMusic()
 	{
-		int Music = 0;
+		int musicOff = 0;
 		if(PlayerPrefs.HasKey("Music"))
 		{
-			Music = PlayerPrefs.GetInt("Music");
+			musicOff = PlayerPrefs.GetInt("Music");
 		}
 		
-		if(Music == 0)
+		if(musicOff == 0)
 		{
 			PlayerPrefs.SetInt("Music",1);
 		}
@@ -1001,24 +1001,24 @@ public class MainMenuManager : MonoBehaviour
 	
 	void MusicDisplay()
 	{
-		int Music = 0;
+		int musicOff = 0;
 		if(PlayerPrefs.HasKey("Music"))
 		{
-			Music = PlayerPrefs.GetInt("Music");
+			musicOff = PlayerPrefs.GetInt("Music");
 		}
 		
-		if(Music == 1)
+		if(musicOff == 1)
 		{
-			if(this.Music)
+			if(Music)
 			{
-				this.Music.spriteId = this.Music.GetSpriteIdByName("MusOFF");
+				Music.spriteId = Music.GetSpriteIdByName("MusOFF");
 			}
 		}
 		else
 		{
-			if(this.Music)
+			if(Music)
 			{
-				this.Music.spriteId = this.Music.GetSpriteIdByName("MusON");
+				Music.spriteId = Music.GetSpriteIdByName("MusON");
 			}
 		}
 	}
