@@ -1105,9 +1105,9 @@ public class MainMenuManager : MonoBehaviour
 		DisplayControl(0);
 	}
 	
-	private void DisplayControl(int cs)
+	private void DisplayControl(int control)
 	{
-		if(cs == 0)
+		if(control == 0)
 		{
 			highlightBox.localPosition = new Vector3(touch.localPosition.x, touch.localPosition.y, highlightBox.localPosition.z);
 		}
